@@ -92,17 +92,17 @@ public static class Scenes
         view.bulletCounter = Make("Ammo Counter", 0f, 0f, 0f, ui.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
         player.AddComponent<Health>().deathPanel = Make("Death Panel", 0f, 0f, 0f, ui.transform);
 
-        // Ahead, 4 m: a cover. Left, 4 m: the climbable box. Right, 4 m (0.75 m ahead, where a turn
-        // while walking brings the player): the hostage; 8 m: a wall and,
-        // 11 m, a second cover hidden behind it.
-        Solid("Cover", 0f, 0.6f, 4f, new Vector3(4f, 1.2f, 1f), CoverLayer).tag = "Cover";
+        // Ahead, 4 m: a low cover (so that a ray from the player's feet to it passes under the player's
+        // box). Left, 4 m: the climbable box. Right, 4 m (and 0.75 m ahead, where a turn while walking
+        // brings the player): the hostage; 8 m: a wall and, 11 m, a second cover hidden behind it.
+        Solid("Cover", 0f, 0.3f, 4f, new Vector3(4f, 0.6f, 1f), CoverLayer).tag = "Cover";
         Solid("Climb Box", -4f, 0.5f, 0f, new Vector3(1f, 1f, 4f), ClimbLayer);
         var hostage = Make("Hostage", 4f, 0f, 0.75f, null, typeof(BoxCollider), typeof(Rigidbody), typeof(Hostage));
         hostage.tag = "Hostage";
         hostage.GetComponent<BoxCollider>().center = new Vector3(0f, 0.9f, 0f);
         hostage.GetComponent<BoxCollider>().size = new Vector3(1f, 1.8f, 1f);
         Solid("Wall", 8f, 1f, 0f, new Vector3(1f, 2f, 3f));
-        Solid("Hidden Cover", 11f, 0.6f, 0f, new Vector3(1f, 1.2f, 3f), CoverLayer).tag = "Cover";
+        Solid("Hidden Cover", 11f, 0.3f, 0f, new Vector3(1f, 0.6f, 3f), CoverLayer).tag = "Cover";
 
         // Front left, (-8, 8): missionONE's block. Back left: the key at (-3, -3), the generator's zone
         // at (-8, -8). Behind, 12 m: the gate's zone, its panel 3 m to the right of it. Back right,
