@@ -49,6 +49,8 @@ public static class Host
             {
                 Engine.Send(target, call[1]);
             }
+            // The frame of the click, and the next, in which a scene that the click loaded starts.
+            Engine.Step(FrameTime);
             Engine.Step(FrameTime);
         }
         else if (words[0] == "slide")

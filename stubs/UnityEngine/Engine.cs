@@ -243,7 +243,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { E, Q, Escape }
+    public enum KeyCode { E, Q }
     public enum CursorLockMode { None, Locked }
 }
 
