@@ -36,6 +36,7 @@ public static class Host
     // method as a UI button does, "slide V" moves the options volume slider. Returns the status line.
     public static string Play(string line)
     {
+        int loads = Engine.loads;
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words[0] == "click")
         {
@@ -49,8 +50,6 @@ public static class Host
             {
                 Engine.Send(target, call[1]);
             }
-            // The frame of the click, and the next, in which a scene that the click loaded starts.
-            Engine.Step(FrameTime);
             Engine.Step(FrameTime);
         }
         else if (words[0] == "slide")
@@ -67,6 +66,13 @@ public static class Host
             {
                 Engine.Step(FrameTime);
             }
+        }
+        // A scene that the line loaded runs its first frame, in which it starts, before it is shown;
+        // the line's inputs are let go by then.
+        if (Engine.loads != loads)
+        {
+            Input.Hold(new string[0], new Dictionary<string, float>());
+            Engine.Step(FrameTime);
         }
         return Status();
     }

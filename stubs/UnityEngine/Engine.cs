@@ -19,6 +19,7 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         static int frame;
         internal static int? sceneToLoad;
+        internal static int loads;
         public static Action<int> buildScene;
         public static int scene { get; private set; }
         public static bool quit;
@@ -39,6 +40,7 @@ namespace UnityEngine
             routines.Clear();
             Physics.touching.Clear();
             scene = index;
+            loads++;
             buildScene(index);
         }
 
