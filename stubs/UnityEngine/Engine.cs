@@ -143,7 +143,7 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                Report(e, routine.owner, "coroutine");
+                Report(e, routine.owner, routine.body.GetType().Name.Split('<', '>')[1]);
                 return;
             }
             routine.frame = frame;
