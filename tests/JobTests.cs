@@ -328,6 +328,7 @@ public class JobTests
         Assert.NotEqual(yaw, turret.eulerAngles.y);
         Until(() => Move.BaseAlerted);
         Play("90");
+        // The model's front is its -z side, as RotateModel's LookRotation(-lookAtPoint) has it.
         Assert.True(Vector3.Angle(turret.forward, turret.position - Tagged("EnemyAimTarget").position) < 5f);
         Assert.True(One<Health>().currentHealth < 100);
     }
@@ -405,7 +406,7 @@ public class JobTests
     {
         Level();
         Assert.StartsWith("scene 0 ", Play("1 Escape"));
-        Assert.Equal(CursorLockMode.None, Cursor.lockState);
+        Assert.True(Cursor.lockState == CursorLockMode.None && Cursor.visible);
     }
 
     [Fact]
