@@ -34,7 +34,7 @@ public class CharacterMovementScript : MonoBehaviour
     [Header("Stand, Crouch, Crawl Options")]
     private float standingHeight = 1.9f;
     private float crouchingHeight = 1f;
-    private float crawlingHeight;
+    private float crawlingHeight = 0.8f;
     private Vector3 standingCenter = new Vector3(0f, 1f, 0f);
     private Vector3 crouchingCenter = new Vector3(0f, 0.6f, 0f);
     private Vector3 crawlingCenter = new Vector3(0f, 0.4f, 0f);
@@ -55,7 +55,8 @@ public class CharacterMovementScript : MonoBehaviour
     Ray interactRay;
     [HideInInspector]
     public bool carryingBody;
-    GameObject currentBodyCarried;
+    [HideInInspector]
+    public GameObject currentBodyCarried;
     [HideInInspector]
     public bool BaseAlerted;
     GameObject aimTarget;
@@ -475,7 +476,7 @@ public class CharacterMovementScript : MonoBehaviour
                 continue;
             }
 
-            if (Physics.Raycast(new Ray(transform.position, cover.transform.position - transform.position), out RaycastHit hit, Mathf.Infinity) && hit.transform.CompareTag("Cover"))
+            if (Physics.Raycast(new Ray(transform.position, cover.transform.position - transform.position), out RaycastHit hit, Mathf.Infinity) && hit.transform.CompareTag(coverTag))
             {
                 availableCovers.Remove(cover);
             }

@@ -20,7 +20,7 @@ public class Corpse : MonoBehaviour
     void Update()
     {
         CheckGrounding();
-        if (cMS.carryingBody)
+        if (cMS.carryingBody && cMS.currentBodyCarried == gameObject)
         {
             DisableRagdoll();        
         }

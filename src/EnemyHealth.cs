@@ -14,6 +14,10 @@ public class EnemyHealth : MonoBehaviour
 
     public void TakeDamage(int damage)
     {
+        if (currentHealth <= 0)
+        {
+            return;
+        }
         currentHealth -= damage;
         if (currentHealth <= 0)
         {

@@ -36,6 +36,10 @@ public class EnemyPatroler : MonoBehaviour
 
     void Patrol()
     {
+        if (targets.Length == 0)
+        {
+            return;
+        }
         if (currentTarget >= targets.Length)
         {
             currentTarget = 0;

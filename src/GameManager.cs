@@ -72,6 +72,7 @@ public class GameManager : MonoBehaviour
             }
             if (lowestEnemy != null)
             {
+                lowestDetection = lowestEnemy.GetComponent<EnemyDetector>().currentDetectionTime;
                 if (lowestEnemy.GetComponent<EnemyDetector>().currentDetectionTime > 4.95f)
                 {
                     lowestDetection = 5f;

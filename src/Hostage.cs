@@ -23,7 +23,7 @@ public class Hostage : MonoBehaviour
     void Update()
     {
         CheckGrounding();
-        if (cMS.carryingBody)
+        if (cMS.carryingBody && cMS.currentBodyCarried == gameObject)
         {
             rb.isKinematic = true;
             rb.useGravity = false;

@@ -276,6 +276,10 @@ public class PlayerCamera : MonoBehaviour
             }
 
         }
+        else
+        {
+            UI.onTarget = false;
+        }
     }
 
     bool CanShoot()

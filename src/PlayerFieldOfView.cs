@@ -40,7 +40,7 @@ public class PlayerFieldOfView : MonoBehaviour
                 continue;
             }
 
-            if (Physics.Raycast(new Ray(transform.position, cover.transform.position - transform.position), out RaycastHit hit, Mathf.Infinity) && hit.transform.CompareTag("Cover"))
+            if (Physics.Raycast(new Ray(transform.position, cover.transform.position - transform.position), out RaycastHit hit, Mathf.Infinity) && hit.transform.CompareTag(coverTag))
             {
                 availableCovers.Remove(cover);
             }

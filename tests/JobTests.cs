@@ -281,6 +281,7 @@ public class JobTests
         Place(1f, 0f);
         Play("60");
         Assert.True(detector.currentDetectionTime > count + 0.5f);
+        Near(detector.currentDetectionTime, One<GameManager>().lowestDetection);
         Place(3f, 29f);
         Until(() => Move.BaseAlerted, "30 Horizontal=1", "30 Horizontal=-1");
         Assert.Contains("meter off", Play("1"));
@@ -297,6 +298,11 @@ public class JobTests
         Place(0f, corpse.position.z - 1.3f);
         Assert.Contains("carrying", Play("1 E", "1"));
         Assert.True(corpse.GetComponent<Rigidbody>().isKinematic && !corpse.GetComponent<SphereCollider>().enabled);
+        Assert.True(Tagged("Hostage").GetComponent<BoxCollider>().enabled);
+        Play("1 E");
+        Place(0f, 0f);
+        Assert.Contains("carrying", Play("1 Mouse_X=45", "40 Vertical=1", "1 E", "1"));
+        Assert.True(corpse.GetComponent<SphereCollider>().enabled);
     }
 
     [Fact]
@@ -413,6 +419,14 @@ public class JobTests
     public void CoverListsHoldOnlyTheCoverHiddenBehindSomethingElse()
     {
         Level();
+        Play("30");
+        Assert.Equal(new[] { "Hidden Cover" }, One<PlayerFieldOfView>().availableCovers.Select(c => c.name));
+        Assert.Equal(new[] { "Hidden Cover" }, Move.availableCovers.Select(c => c.name));
+        foreach (var cover in GameObject.FindGameObjectsWithTag("Cover"))
+        {
+            cover.tag = "Shelter";
+        }
+        One<PlayerFieldOfView>().coverTag = Move.coverTag = "Shelter";
         Play("30");
         Assert.Equal(new[] { "Hidden Cover" }, One<PlayerFieldOfView>().availableCovers.Select(c => c.name));
         Assert.Equal(new[] { "Hidden Cover" }, Move.availableCovers.Select(c => c.name));
