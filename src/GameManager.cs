@@ -51,7 +51,6 @@ public class GameManager : MonoBehaviour
             var enemies = GameObject.FindGameObjectsWithTag("Enemy");
             foreach (var enemy in enemies)
             {
-                var gos = enemy.GetComponent<FieldOfView>();
                 var currentEnemyDetector = enemy.GetComponent<EnemyDetector>();
                 if (currentEnemyDetector.currentDetectionTime < 5f)
                 {
