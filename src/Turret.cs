@@ -144,7 +144,7 @@ public class Turret : MonoBehaviour
 
             if (Physics.Raycast(new Ray(camModel.transform.position, lookAtPoint), out hit, Mathf.Infinity))
             {
-                canSeePlayer = hit.collider.CompareTag("Player") ? true : false;
+                canSeePlayer = hit.collider.CompareTag("Player");
             }
             else
             {
