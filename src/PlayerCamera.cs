@@ -95,7 +95,7 @@ public class PlayerCamera : MonoBehaviour
         TakeInput();
         TpsCamera();
         AimCamera();
-        CameraCollusion();
+        CameraCollision();
         UpdateUI();
 
         if (isAiming)
@@ -355,7 +355,7 @@ public class PlayerCamera : MonoBehaviour
         info = weapons[currentWeaponIndex].GetComponent<GunInfo>();
     }
 
-    void CameraCollusion()
+    void CameraCollision()
     {
         Vector3 direction = transform.position - playerTransform.position;
         float targetDistance = direction.magnitude;
