@@ -100,7 +100,7 @@ public class CharacterMovementScript : MonoBehaviour
         Interact();
         Target();
 
-        Bugs();
+        MoveBodyWithPlayer();
     }
 
     void Cover()
@@ -487,7 +487,7 @@ public class CharacterMovementScript : MonoBehaviour
         }
     }
 
-    void Bugs()
+    void MoveBodyWithPlayer()
     {
         if (posFix)
         {
