@@ -48,7 +48,7 @@ public class CharacterMovementScript : MonoBehaviour
     [Header("Climbing")]
     public float climbDistance;
     public LayerMask climbLayer;
-    private GameObject interectPosition;
+    private GameObject interactPosition;
     bool posFix = true;
     [Header("Interact")]
     public Transform carryBody;
@@ -77,7 +77,7 @@ public class CharacterMovementScript : MonoBehaviour
         animator = PlayerBody.GetComponent<Animator>();
         characterController = GetComponent<CharacterController>();
         cam = GameObject.FindWithTag("MainCamera").GetComponent<PlayerCamera>();
-        interectPosition = GameObject.FindWithTag("interect");
+        interactPosition = GameObject.FindWithTag("interect");
         aimTarget = GameObject.FindWithTag("EnemyAimTarget");
         movementSpeed = walkSpeed;
 
@@ -109,7 +109,7 @@ public class CharacterMovementScript : MonoBehaviour
         {
             if (!inCover)
             {
-                if(Physics.Raycast(interectPosition.transform.position, interectPosition.transform.forward, out RaycastHit raycastHit, coverDistance, coverLayer))
+                if(Physics.Raycast(interactPosition.transform.position, interactPosition.transform.forward, out RaycastHit raycastHit, coverDistance, coverLayer))
                 {
                     Debug.Log("InCover");
                     isMoving = false;
@@ -133,7 +133,7 @@ public class CharacterMovementScript : MonoBehaviour
     {
         if (inCover)
         {
-            if(Physics.Raycast(interectPosition.transform.position, interectPosition.transform.forward, out RaycastHit raycastHit1, coverDistance, coverLayer))
+            if(Physics.Raycast(interactPosition.transform.position, interactPosition.transform.forward, out RaycastHit raycastHit1, coverDistance, coverLayer))
             {
                 float horInput = Input.GetAxis("Horizontal");
 
@@ -274,7 +274,7 @@ public class CharacterMovementScript : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.E))
         {
-            Ray ray = new Ray(interectPosition.transform.position, transform.forward);
+            Ray ray = new Ray(interactPosition.transform.position, transform.forward);
             canClimb = Physics.Raycast(ray, out RaycastHit hit, climbDistance, climbLayer);
             if (canClimb && posFix)
             {
@@ -415,7 +415,7 @@ public class CharacterMovementScript : MonoBehaviour
             }
             else
             {
-                interactRay = new Ray(interectPosition.transform.position, transform.forward);
+                interactRay = new Ray(interactPosition.transform.position, transform.forward);
                 if (Physics.Raycast(interactRay, out RaycastHit hit, 1f))
                 {
                     if (hit.transform.CompareTag("Hostage") || hit.transform.CompareTag("Corpse"))
